@@ -1,0 +1,22 @@
+using System;
+using UnityScript.Lang;
+using Object = UnityEngine.Object;
+using Array = UnityScript.Lang.Array;
+using UnityEngine;
+
+[Serializable]
+public class DestroyUnpaused : MonoBehaviour
+{
+    public void Update()
+    {
+        // The object is removed on the first frame the game is not paused.
+        if (!FieldScript.gamePaused)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    public void Main()
+    {
+    }
+}
