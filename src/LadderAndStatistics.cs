@@ -246,7 +246,7 @@ public class LadderAndStatistics : MonoBehaviour {
 	}
 	
 	static public void drawScore(object ColorNumber, object ScoreNumber){
-		GameObject.Find("GUI").SendMessage("drawScore",new Vector2(System.Convert.ToSingle(ColorNumber), System.Convert.ToSingle(ScoreNumber)));
+		GameObject.Find("GUI").SendMessage("drawScore",new object[]{ColorNumber, ScoreNumber});
 	}
 	
 	static public void processDestroyedColor(object squareColor){

@@ -224,7 +224,7 @@ public class PlayCube : MonoBehaviour
 
               // The target is looked up on every step, so the cube follows the interface cube if
               // it moves.
-              Vector3 savePos = GameObject.Find("TheCamera").GetComponent<CameraEvents>().testObjectFixed[colorNumber].transform.position;
+              Vector3 savePos = ((Transform)((UnityScript.Lang.Array)GameObject.Find("TheCamera").GetComponent<CameraEvents>().testObjectFixed)[colorNumber]).position;
               Vector3 dest = savedPositionToDestroy - savePos;
 
               // Step i moves 2% of the way toward the interface cube, so after 50 steps it sits
@@ -266,6 +266,7 @@ public class PlayCube : MonoBehaviour
 		// The cell is freed by the cube's current world x and z, which must match its grid cell.
 		FieldScript.freePosition(transform.position.x, transform.position.z); // mark free this field cell
 		FieldScript.gridFree++;
+		savedPositionToDestroy = transform.position;
 		
 		if (flyToInterfaceCubesToggle)
 			StartCoroutine(flyToInterfaceCubes ());
