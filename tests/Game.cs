@@ -65,6 +65,7 @@ static class Game
 		FieldScript.gamePaused = false;
 		SnakeHead.movementVector = new Vector3(x, 0, z);
 		SnakeHead.makeMove();
+		FieldScript.gamePaused = true;
 	}
 
 	public static float Distance(Vector3 a, Vector3 b)
