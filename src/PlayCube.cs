@@ -204,7 +204,7 @@ public class PlayCube : MonoBehaviour
 		Transform jointTransform = (Transform)jointCurr;
 		Destroy(jointTransform.GetComponent<MeshFilter>());
 		Destroy(jointTransform.GetComponent<MeshRenderer>());
-		Destroy(jointTransform);
+		Destroy(jointTransform.gameObject);
   }
 	
 	
