@@ -128,6 +128,7 @@ public class JobTests
 		Game.Wait(2);
 		Assert.False(first);
 		Assert.False(second);
+		Assert.DoesNotContain("error:", Game.Output.ToString());
 	}
 
 	[Fact]
@@ -192,22 +193,14 @@ public class JobTests
 		Assert.Contains("text: Overall score: 0", screen);
 		Assert.Contains("text: Press space to play again", screen);
 		Assert.Contains("page eval: kongregate.stats.submit('Score',0);", Game.Output.ToString());
+		Engine.Click("puzzlegame.example");
+		Engine.Frame();
+		Assert.Contains("page call: window.open(http://puzzlegame.example)", Game.Output.ToString());
 		Game.Press(KeyCode.Space);
 		Assert.Equal(0, FieldScript.gameOverFlag);
 		Assert.Equal(35, FieldScript.gridFree);
 		Assert.DoesNotContain("Game Over", Game.Screen);
 		Assert.Contains("text: Press space to continue", Game.Screen);
-	}
-
-	[Fact]
-	public void GameOverSiteButtonOpensThePage()
-	{
-		Game.Start();
-		Game.Field.theEnd();
-		Engine.Frame();
-		Engine.Click("puzzlegame.example");
-		Engine.Frame();
-		Assert.Contains("page call: window.open(http://puzzlegame.example)", Game.Output.ToString());
 	}
 
 	[Fact]

@@ -95,7 +95,7 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray())
 			{
 				MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-				if (m == null || c.destroyed) continue;
+				if (m == null || c.destroyed || !(c is MonoBehaviour)) continue;
 				received = true;
 				Engine.Call(c, m, m.GetParameters().Length == 0 ? new object[0] : args);
 			}
