@@ -49,11 +49,10 @@ namespace Boo.Lang.Runtime
 
 		public static int UnboxInt32(object value) { return Convert.ToInt32(value); }
 
-		/// <summary>Indexing: with no member name the target itself is indexed.</summary>
+		/// <summary>Indexing of the target itself (no member name).</summary>
 		public static object GetSlice(object target, string name, object[] args)
 		{
-			IList list = (IList)(name == string.Empty ? target : Member(target, name).GetValue(target));
-			return list[Convert.ToInt32(args[0])];
+			return ((IList)target)[Convert.ToInt32(args[0])];
 		}
 
 		public static object Coerce(object value, Type toType)

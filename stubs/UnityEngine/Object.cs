@@ -22,8 +22,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object other) { return other is Object ? this == (Object)other : other == null && !this; }
-		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		/// <summary>Clones the object's game object with its components; returns the same kind as given.</summary>
@@ -140,7 +138,6 @@ namespace UnityEngine
 		public Transform transform { get { return owner.transform; } }
 		public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
 		public GUIText guiText { get { return owner.guiText; } }
-		public Camera camera { get { return owner.camera; } }
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }

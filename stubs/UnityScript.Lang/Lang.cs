@@ -52,25 +52,14 @@ namespace UnityScript.Lang
 			throw new MissingMethodException(type.Name, name);
 		}
 
-		// The arguments in the parameters' order: a trailing params array gathers the rest and
-		// missing optional parameters take their defaults; null when they do not fit.
+		// The arguments in the parameters' order, missing optional parameters taking their
+		// defaults; null when they do not fit.
 		static object[] Bind(ParameterInfo[] parameters, object[] args)
 		{
 			object[] bound = new object[parameters.Length];
 			for (int i = 0; i < parameters.Length; i++)
 			{
 				ParameterInfo p = parameters[i];
-				if (i == parameters.Length - 1 && p.IsDefined(typeof(ParamArrayAttribute)) && !(args.Length == parameters.Length && p.ParameterType.IsInstanceOfType(args[i])))
-				{
-					System.Array rest = System.Array.CreateInstance(p.ParameterType.GetElementType(), Math.Max(0, args.Length - i));
-					for (int j = i; j < args.Length; j++)
-					{
-						if (!Fits(p.ParameterType.GetElementType(), args[j])) return null;
-						rest.SetValue(args[j], j - i);
-					}
-					bound[i] = rest;
-					return bound;
-				}
 				if (i >= args.Length)
 				{
 					if (!p.IsOptional) return null;
