@@ -83,7 +83,8 @@ public class JobTests
 	{
 		Game.Start();
 		Game.Press(KeyCode.Space);
-		Game.Wait(3);
+		// The first cube comes at once, the next after its distance from the head in moves.
+		Game.Wait(6);
 		int loose = Game.Count(cube => cube is PlayCube && ((PlayCube)cube).snaked == 0);
 		Assert.True(loose > 1);
 		Assert.Equal(35 - loose, FieldScript.gridFree);
