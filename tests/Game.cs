@@ -27,7 +27,8 @@ static class Game
 	{
 		Start();
 		Field.setSpawnTimer(1000f);
-		Head.changePositionAbsolute(new Vector3(headX, 0, headZ));
+		if (Cell(Head) != new Vector3(headX, 0, headZ))
+			Head.changePositionAbsolute(new Vector3(headX, 0, headZ));
 	}
 
 	public static void Press(KeyCode key)
