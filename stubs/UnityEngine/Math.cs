@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public override string ToString() { return "(" + x.ToString("f1") + ", " + y.ToString("f1") + ")"; }
 	}
 
 	public struct Vector3
@@ -39,7 +38,6 @@ namespace UnityEngine
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		public override string ToString() { return "(" + x.ToString("f1") + ", " + y.ToString("f1") + ", " + z.ToString("f1") + ")"; }
 	}
 
 	public struct Quaternion
@@ -138,7 +136,6 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
 		public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
-		public override string ToString() { return "RGBA(" + r.ToString("f3") + ", " + g.ToString("f3") + ", " + b.ToString("f3") + ", " + a.ToString("f3") + ")"; }
 	}
 
 	public struct Rect
