@@ -37,7 +37,6 @@ namespace UnityEngine
 		{
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
-
 	}
 
 	public struct Quaternion
