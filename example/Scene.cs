@@ -1,5 +1,5 @@
 // The scene that the engine would load: the live objects the scripts find by name and the prefabs
-// they instantiate, wired as shared/GAPS.md lists them. Art is blank: textures are names only.
+// they instantiate, wired to the fields the scripts read. Art is blank: textures are names only.
 using UnityEngine;
 
 public static class Scene

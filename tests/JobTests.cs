@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/GAPS.md, through the scene and its frames.
+// One test a job the game sets out to do, through the scene and its frames.
 public class JobTests
 {
 	[Fact]
