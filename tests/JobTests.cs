@@ -196,7 +196,7 @@ public class JobTests
 		Assert.Contains("page eval: kongregate.stats.submit('Score',0);", Game.Output.ToString());
 		Engine.Click("puzzlegame.example");
 		Engine.Frame();
-		Assert.Contains("page call: window.open(http://puzzlegame.example)", Game.Output.ToString());
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Game.Output.ToString(), "page call: window.open\\(http://puzzlegame.example\\)"));
 		Game.Press(KeyCode.Space);
 		Assert.Equal(0, FieldScript.gameOverFlag);
 		Assert.Equal(35, FieldScript.gridFree);

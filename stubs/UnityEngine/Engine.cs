@@ -161,10 +161,13 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { Engine.gui.Add("label: " + text); }
 		public static void DrawTexture(Rect position, Texture image) { Engine.gui.Add("texture: " + image.name); }
 
+		/// <summary>The first button under a click uses it up.</summary>
 		public static bool Button(Rect position, string text)
 		{
 			Engine.gui.Add("button: " + text);
-			return Engine.click == text;
+			if (Engine.click != text) return false;
+			Engine.click = null;
+			return true;
 		}
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
