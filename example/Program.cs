@@ -24,6 +24,11 @@ public static class Program
 				Engine.Click(line.Trim().Substring(6));
 				Engine.Frame();
 			}
+			else if (words[0] == "slide")
+			{
+				Engine.Slide(float.Parse(words[1]));
+				Engine.Frame();
+			}
 			else if (words[0] == "send" && words.Length == 4)
 				GameObject.Find(words[1]).SendMessage(words[2], words[3]);
 			else if (words[0] == "screen")

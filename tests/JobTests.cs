@@ -242,9 +242,10 @@ public class JobTests
 	{
 		Game.StartQuiet(-3, 0);
 		LadderAndStatistics.score = 25;
-		AudioListener.volume = 0.3f;
+		Engine.Slide(0.3f);
 		Engine.Frame();
-		Assert.Equal(1, AudioListener.volume);
+		Assert.Equal(0.3f, AudioListener.volume);
+		Assert.Contains("slider: 0.3", Game.Screen);
 		Assert.Contains("label: 25/50", Game.Screen);
 		CameraEvents events = GameObject.Find("TheCamera").GetComponent<CameraEvents>();
 		Transform cube = (Transform)((UnityScript.Lang.Array)events.testObjectFixed)[0];

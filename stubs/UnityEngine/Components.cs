@@ -86,11 +86,11 @@ namespace UnityEngine
 		public float length = 0.5f;
 	}
 
-	/// <summary>No sound device here: playing prints the clip's name.</summary>
+	/// <summary>No sound device here: playing prints the clip's name and the listener's volume.</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public void Play() { Console.WriteLine("sound: " + clip.name); }
+		public void Play() { Console.WriteLine("sound: " + clip.name + " at volume " + AudioListener.volume); }
 	}
 
 	public static class AudioListener

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
 		internal static List<string> gui = new List<string>();
 		internal static string click;
+		internal static float? slide;
 		internal static bool reload;
 		static List<string> lastGui = new List<string>();
 		static Action build;
@@ -47,6 +48,9 @@ namespace UnityEngine
 		/// <summary>The GUI button with this text is pressed in the next frame.</summary>
 		public static void Click(string label) { click = label; }
 
+		/// <summary>The GUI slider hands back this value in the next frame.</summary>
+		public static void Slide(float value) { slide = value; }
+
 		public static void Frame()
 		{
 			up = down;
@@ -71,6 +75,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) if (b.enabled && b.started) Run(b, "OnGUI");
 			lastGui = gui;
 			click = null;
+			slide = null;
 			foreach (KeyValuePair<Object, double> d in destroys.FindAll(d => d.Value <= time + 1e-6))
 			{
 				destroys.Remove(d);
@@ -172,6 +177,8 @@ namespace UnityEngine
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
+			value = Engine.slide ?? value;
+			Engine.slide = null;
 			Engine.gui.Add("slider: " + value);
 			return value;
 		}
