@@ -205,6 +205,7 @@ public class PlayCube : MonoBehaviour
 		Destroy(jointTransform.GetComponent<MeshFilter>());
 		Destroy(jointTransform.GetComponent<MeshRenderer>());
 		Destroy(jointTransform.gameObject);
+		jointCurr = null;
   }
 	
 	

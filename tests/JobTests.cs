@@ -105,6 +105,10 @@ public class JobTests
 		Assert.Equal(5, LadderAndStatistics.score);
 		Assert.Contains("sound: AddCube", Game.Output.ToString());
 		Assert.Contains("text: 5", Game.Screen);
+		old.setNextCube(null);
+		Engine.Frame();
+		old.setNextCube(cube);
+		Assert.True((Transform)old.jointCurr);
 	}
 
 	[Fact]
