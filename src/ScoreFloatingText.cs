@@ -55,10 +55,14 @@ public class ScoreFloatingText : MonoBehaviour
         }
         
         
-        // Viewport y above 1 means the text is off the top of the screen. Destroying the text
-        // leaves its shadow in place; the shadow is removed only by its own fade check.
+        // Viewport y above 1 means the text is off the top of the screen. Its shadow goes with it,
+        // since the shadow only fades while the text does.
         if ((this.gameObject.transform.position.y > 1))
+        {
             UnityEngine.Object.Destroy(this.gameObject);
+            if ((shadow))
+                UnityEngine.Object.Destroy(shadow);
+        }
         if ((this.guiText.material.color.a <= 0))
             UnityEngine.Object.Destroy(this.gameObject);
     }
