@@ -135,10 +135,10 @@ public class LadderAndStatistics : MonoBehaviour {
 			countCurrentChain[1] = currentColorExplosion[1];	
 		}
 		
-		// The longest chain keeps accumulating while its colour matches the current chain, so it
-		// adds every explosion of that colour, not one streak.
+		// The current chain already holds the whole streak, so a longest chain of the same colour
+		// only grows to it.
 		if (countLongestChain[0] == countCurrentChain[0])
-			countLongestChain[1]+=countCurrentChain[1];
+			countLongestChain[1] = Mathf.Max(countLongestChain[1], countCurrentChain[1]);
 		else if (countLongestChain[1] < countCurrentChain[1])
 		{
 			countLongestChain[0] = countCurrentChain[0];

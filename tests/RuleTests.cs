@@ -118,6 +118,9 @@ public class RuleTests
 		LadderAndStatistics.processScore(new int[] { 4, 0, 0, 0, 0, 0 });
 		Assert.Equal(60 + 2 * 10 * 4 * 1.1f, LadderAndStatistics.colorScore[0], 3);
 		Assert.Contains("text: 88", Game.Screen);
+		LadderAndStatistics.processScore(new int[] { 4, 0, 0, 0, 0, 0 });
+		LadderAndStatistics.processScore(new int[] { 3, 0, 0, 0, 0, 0 });
+		Assert.Equal(new int[] { 0, 11 }, LadderAndStatistics.countLongestChain);
 	}
 
 	[Fact]
