@@ -68,8 +68,10 @@ public class LadderAndStatistics : MonoBehaviour {
 		countCollisionsThisLevel = 0;
 		timeGameStarted = 0;
 		countLongestChain = new int[2];
+		countCurrentChain = new int[2];
 		countLongestExplosion = new int[2];
 		longestSnake = 0;
+		startTime = Time.time;
 		for (var i=0; i< GetGameConstants.maxLevel; i++)
 			timeInLevel[i] = 0;
 		colorGot = new int[6];
