@@ -187,10 +187,9 @@ public class PlayCube : MonoBehaviour
 	{
 		object randomPosition = FieldScript.getRandomPositionWithConstraints(); // (safely) find random position (using constraints)
 		
-		// false means no free cell exists. A second random position is requested here, not the one
-		// that was checked.
+		// false means no free cell exists.
 		if (!object.Equals(randomPosition, false))
-        { changePositionAbsolute(FieldScript.getRandomPositionWithConstraints()); }
+        { changePositionAbsolute(randomPosition); }
         else
 		{
 			// Start continues after this call, so the cube gets a height and a spawn timer in the
