@@ -72,9 +72,9 @@ public class PlayCube : MonoBehaviour
             // The axis with the larger distance to the next cube wins, and Sign turns it into a
             // unit step pointing away from that cube. A tie on both axes picks z.
             if (Mathf.Abs(transform.position.x - nextTransform.position.x) > Mathf.Abs(transform.position.z - nextTransform.position.z))
-                orientation = new Vector2(Mathf.Sign(transform.position.x - nextTransform.position.x) * 1, 0);
+                orientation = new Vector2(Mathf.Sign(transform.position.x - nextTransform.position.x), 0);
             else
-                orientation = new Vector2(0, Mathf.Sign(transform.position.z - nextTransform.position.z) * 1);
+                orientation = new Vector2(0, Mathf.Sign(transform.position.z - nextTransform.position.z));
         }
         
         return orientation;
@@ -224,8 +224,8 @@ public class PlayCube : MonoBehaviour
 
               // The target is looked up on every step, so the cube follows the interface cube if
               // it moves.
-              Vector3 savePos = ((Transform)((UnityScript.Lang.Array)GameObject.Find("TheCamera").GetComponent<CameraEvents>().testObjectFixed)[colorNumber]).position;
-              Vector3 dest = savedPositionToDestroy - savePos;
+              Vector3 interfaceCubePosition = ((Transform)((UnityScript.Lang.Array)GameObject.Find("TheCamera").GetComponent<CameraEvents>().testObjectFixed)[colorNumber]).position;
+              Vector3 dest = savedPositionToDestroy - interfaceCubePosition;
 
               // Step i moves 2% of the way toward the interface cube, so after 50 steps it sits
               // 98% of the way there, at i = 49.
@@ -254,14 +254,14 @@ public class PlayCube : MonoBehaviour
 	public virtual void finishIt ()
 	{
 		// explosion effect in the cube's colors
-		Transform yobb = (Transform)Instantiate(explosion, transform.position, transform.rotation);
+		Transform explosionTransform = (Transform)Instantiate(explosion, transform.position, transform.rotation);
 
 		// The colour animation is read, changed and assigned back whole. Changing only the copied
 		// array would not reach the animator.
-		Color[] testColorAnimation = yobb.GetComponent<ParticleAnimator>().colorAnimation; // Getting colors from animation
-		testColorAnimation[1] = GetGameConstants.ColorList[colorNumber]; // Setting up colors
-		testColorAnimation[3] = GetGameConstants.ColorListSnake[colorNumber];
-		yobb.GetComponent<ParticleAnimator>().colorAnimation = testColorAnimation; // Setting up all
+		Color[] colorAnimation = explosionTransform.GetComponent<ParticleAnimator>().colorAnimation; // Getting colors from animation
+		colorAnimation[1] = GetGameConstants.ColorList[colorNumber]; // Setting up colors
+		colorAnimation[3] = GetGameConstants.ColorListSnake[colorNumber];
+		explosionTransform.GetComponent<ParticleAnimator>().colorAnimation = colorAnimation; // Setting up all
 		
 		// The cell is freed by the cube's current world x and z, which must match its grid cell.
 		FieldScript.freePosition(transform.position.x, transform.position.z); // mark free this field cell
@@ -345,7 +345,7 @@ public class PlayCube : MonoBehaviour
 	// Moves cube (and joint, if any) vertically from one height to another in 20 steps.
 	public virtual IEnumerator moveSlowly(object from, object to )
 	{
-		float yPositionFrom, yPositionTo, floatVar, newPositionY;
+		float yPositionFrom, yPositionTo, newPositionY;
 		yPositionFrom = System.Convert.ToSingle(from);
 		yPositionTo = System.Convert.ToSingle(to);
 		Vector3 startPosition = transform.position;
@@ -364,10 +364,9 @@ public class PlayCube : MonoBehaviour
 			// do the same for joint
 			if (jointCurr != null)
 			{
-				floatVar = transform.position.y + jointHeight;
 				Transform jointTransform = (Transform)jointCurr;
 				Vector3 jointPosition = jointTransform.position;
-				jointPosition.y = floatVar;
+				jointPosition.y = transform.position.y + jointHeight;
 				jointTransform.position = jointPosition;
 			}
 			
@@ -425,10 +424,9 @@ public class PlayCube : MonoBehaviour
     setRandomColor();
     setRandomCubePosition();
     
-    float tempFloat; // place the cube at its resting height
-    tempFloat = 0.5f;
+    // place the cube at its resting height
     Vector3 startPosition = transform.position;
-    startPosition.y = tempFloat;
+    startPosition.y = 0.5f;
     transform.position = startPosition;
     
     // The spawn timer grows with the Manhattan distance from the head, multiplied by the time per

@@ -95,8 +95,8 @@ public class SnakeHead : MonoBehaviour
 		// The statics are shared by every SnakeHead, so a second instance overwrites them.
 		addCubeAudioStatic = addCubeAudio;
 		SnakeHead.speedValue = defaultSpeedValue;
-		CurrCube = UnityEngine.Object.Instantiate((UnityEngine.Object)((FieldScript)TheField.GetComponent("FieldScript")).Cube);
-		MyEyes = UnityEngine.Object.Instantiate((UnityEngine.Object)Eyes);
+		CurrCube = UnityEngine.Object.Instantiate(((FieldScript)TheField.GetComponent("FieldScript")).Cube);
+		MyEyes = UnityEngine.Object.Instantiate(Eyes);
 		Transform eyesTransform = GetTransform(MyEyes);
 		Transform cubeTransform = GetTransform(CurrCube);
 		eyesTransform.localScale = 0.25f * eyesTransform.localScale;
@@ -129,7 +129,7 @@ public class SnakeHead : MonoBehaviour
 			LadderAndStatistics.neverTurnedOnTurbo = false;
 		}
 		LadderAndStatistics.doEvent("Turbo", "enabled");
-		LadderAndStatistics.scoreMultiplier *= 2;
+		LadderAndStatistics.scoreMultiplier *= GetGameConstants.scoreMultiplierTurbo;
 	}
 
 	public virtual void DebugOutput(object angle, object vector)
@@ -142,17 +142,15 @@ public class SnakeHead : MonoBehaviour
 
 	public static Vector3 getMovementVector()
 	{
-		float angle;
 		// Eye yaw in degrees to radians; rounding cos and -sin snaps it to a grid step, e.g. yaw
 		// 90 gives (0,0,-1) and yaw 180 gives (-1,0,0).
-		angle = 3.1415927f * GetTransform(MyEyes).eulerAngles.y / 180;
+		float angle = Mathf.PI * GetTransform(MyEyes).eulerAngles.y / 180;
 		return new Vector3(Mathf.Round(Mathf.Cos(angle)), 0f, -1 * Mathf.Round(Mathf.Sin(angle)));
 	}
 
 	public static Vector3 getMovementVector(object round)
 	{
-		float angle;
-		angle = 3.1415927f * GetTransform(MyEyes).eulerAngles.y / 180;
+		float angle = Mathf.PI * GetTransform(MyEyes).eulerAngles.y / 180;
 		// Any falsy argument (null, false, zero, empty string or collection) returns the unrounded
 		// vector; anything else rounds like the overload without an argument.
 		if (((round == null || round is bool && !(bool)round) || (round is int && (int)round == 0) || (round is double && (double)round == 0) || (round is string && (string)round == "") || (round is char && (int)(char)round == 0) || round is System.Collections.ICollection && ((System.Collections.ICollection)round).Count == 0))
@@ -167,11 +165,9 @@ public class SnakeHead : MonoBehaviour
 
 	public static void makeMove()
 	{
-		bool flag;
-		flag = true;
 		// Moves only with a nonzero vector and while the game is not paused; the eyes follow half
 		// a unit above the cube.
-		if (movementVector != new Vector3(0f, 0f, 0f) && FieldScript.gamePaused != flag)
+		if (movementVector != new Vector3(0f, 0f, 0f) && !FieldScript.gamePaused)
 		{
 			Transform cubeTransform = GetTransform(CurrCube);
 			Transform eyesTransform = GetTransform(MyEyes);
@@ -185,11 +181,9 @@ public class SnakeHead : MonoBehaviour
 
 	public virtual void PlaySoundFromObject(object prefabToPlay)
 	{
-		object soundObject;
-		soundObject = UnityEngine.Object.Instantiate((UnityEngine.Object)prefabToPlay);
+		object soundObject = UnityEngine.Object.Instantiate((UnityEngine.Object)prefabToPlay);
 		((AudioSource)GetTransform(soundObject).GetComponent(typeof(AudioSource))).Play();
-		float clipLength;
-		clipLength = ((AudioSource)GetTransform(soundObject).GetComponent(typeof(AudioSource))).clip.length;
+		float clipLength = ((AudioSource)GetTransform(soundObject).GetComponent(typeof(AudioSource))).clip.length;
 		// The source and its object outlive the clip only by its length; a prefab without an
 		// AudioSource or clip throws here.
 		UnityEngine.Object.Destroy(GetTransform(soundObject).GetComponent(typeof(AudioSource)), clipLength);
@@ -198,7 +192,6 @@ public class SnakeHead : MonoBehaviour
 
 	public virtual bool checkVectorToGo(object vectorToGo)
 	{
-		object goPosition;
 		Vector3 vector = (Vector3)vectorToGo;
 		if (vector == new Vector3(0f, 0f, 0f))
 		{
@@ -207,7 +200,7 @@ public class SnakeHead : MonoBehaviour
 		Vector3 cubePosition = GetTransform(CurrCube).position;
 		// getPosition returns null off the stored grid, a number 0 or -1 for blocked cells, or a
 		// cell object whose "snaked" member is 0 when free.
-		goPosition = FieldScript.getPosition(cubePosition.x + vector.x, cubePosition.z + vector.z);
+		object goPosition = FieldScript.getPosition(cubePosition.x + vector.x, cubePosition.z + vector.z);
 		if (goPosition == null)
 		{
 			// A null cell counts as open, so the move is allowed.
@@ -235,15 +228,11 @@ public class SnakeHead : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Vector3 caughtMove;
-		Vector3 vector;
-		bool flag;
-		flag = true;
 		if (FieldScript.gameOverFlag != 1)
 		{
-			caughtMove = new Vector3(0f, 0f, 0f);
+			Vector3 caughtMove = new Vector3(0f, 0f, 0f);
 			// Fixed control: arrows map to world axes regardless of heading.
-			if (standardControl == flag)
+			if (standardControl)
 			{
 				if (Input.GetKeyDown(KeyCode.LeftArrow))
 				{
@@ -283,7 +272,7 @@ public class SnakeHead : MonoBehaviour
 				// the eyes turn to face the new move.
 				if (movementVector == new Vector3(0f, 0f, 0f))
 				{
-					vector = getMovementVector();
+					Vector3 vector = getMovementVector();
 					if (Input.GetKeyDown(KeyCode.LeftArrow))
 					{
 						// Left is the heading turned a quarter to the left: (1,0,0) becomes
