@@ -98,11 +98,11 @@ public class LadderAndStatistics : MonoBehaviour {
 	static public void processScore(object colorDestroyed){
 		
 		var numColorsExploded = 0;
-		var tempColorScor = new float[6];
+		var colorExplosionScore = new float[6];
 		
 		countExplosions++;
 		
-		var tempColorGot = 0;
+		var explosionScore = 0;
 		var currentColorExplosion = new int[2];
 		
 		for (var x=0; x<numColors; x++)
@@ -153,32 +153,31 @@ public class LadderAndStatistics : MonoBehaviour {
 				// Score grows with colour weight, number of colours in the same explosion and cube
 				// count, plus an over-three bonus: with an over-fix factor of 0.1, five cubes give
 				// 1+0.1*2 = 1.2 times.
-				tempColorScor[x] = (GetGameConstants.colorScoreMultiplier[x]*
+				colorExplosionScore[x] = (GetGameConstants.colorScoreMultiplier[x]*
 				(numColorsExploded*GetGameConstants.multiplierForAdditionalColorExplosion)*GetGameConstants.baseScore*destroyedAt(colorDestroyed, x)*
-				(1+(GetGameConstants.multiplierForOverFix*(destroyedAt(colorDestroyed, x)-3))));
+				(1+(GetGameConstants.multiplierForOverFix*(destroyedAt(colorDestroyed, x)-GetGameConstants.fixNumberToBurn))));
 				
 				if (GameObject.Find("ThePlayer").GetComponent<SnakeHead>().standardControl != true)
-					tempColorScor[x] *= GetGameConstants.scoreMultiplierTurbo;
+					colorExplosionScore[x] *= GetGameConstants.scoreMultiplierTurbo;
 				
-				colorScore[x] += tempColorScor[x];
+				colorScore[x] += colorExplosionScore[x];
 				// The running total is truncated to int after each colour, so fractional parts of
 				// every colour's score are lost before addScore.
-				tempColorGot = (int)(tempColorGot+tempColorScor[x]);
-				drawScore(x,tempColorScor[x]);
+				explosionScore = (int)(explosionScore+colorExplosionScore[x]);
+				drawScore(x,colorExplosionScore[x]);
 			}
-		addScore(tempColorGot);
+		addScore(explosionScore);
 	}
 	
 	static public void onCubeAdded(object colorNumber){
 		var colorIndex = System.Convert.ToInt32(colorNumber);
-		float temp;
-		temp = GetGameConstants.colorScoreMultiplier[colorIndex]*GetGameConstants.scoreForAddCube;
+		float cubeScore = GetGameConstants.colorScoreMultiplier[colorIndex]*GetGameConstants.scoreForAddCube;
 		if (GameObject.Find("ThePlayer").GetComponent<SnakeHead>().standardControl != true)
-			temp*= GetGameConstants.scoreMultiplierTurbo;
+			cubeScore*= GetGameConstants.scoreMultiplierTurbo;
 		
-		colorScore[colorIndex]+=temp;
-		drawScore (colorNumber, temp);
-		addScore(temp);
+		colorScore[colorIndex]+=cubeScore;
+		drawScore (colorNumber, cubeScore);
+		addScore(cubeScore);
 	}
 	
 	static public void addScore(object value){
@@ -267,29 +266,28 @@ public class LadderAndStatistics : MonoBehaviour {
 	/// </summary>
 	static public int getColorRandom()
 	{
-		var temp = new float[numColors];
-		var tempZasad = GetGameConstants.plainScoreAdd;
+		var scoreAboveMin = new float[numColors];
 		float minScore = -1;
 		for (var x=0; x<numColors; x++)
 		{
-			temp[x] = colorScore[x];
-			if ((temp[x] < minScore) || (minScore < 0))
-				minScore = temp[x];
+			scoreAboveMin[x] = colorScore[x];
+			if ((scoreAboveMin[x] < minScore) || (minScore < 0))
+				minScore = scoreAboveMin[x];
 			// maxColorGot only ever grows here and is reset only by cleanUpStatics.
-			if (temp[x] > maxColorGot)
-				maxColorGot = System.Convert.ToInt32(temp[x]);
+			if (scoreAboveMin[x] > maxColorGot)
+				maxColorGot = System.Convert.ToInt32(scoreAboveMin[x]);
 		}
-		float z = 0;
+		float weightSum = 0;
 		for (var x=0; x<numColors; x++)
 		{
-			temp[x] -= minScore;
-			z += temp[x]+tempZasad*numColors;
+			scoreAboveMin[x] -= minScore;
+			weightSum += scoreAboveMin[x]+GetGameConstants.plainScoreAdd*numColors;
 		}
 		
 		maxColorChance = 0;
 		for (var x=0; x<numColors; x++)
 		{
-			colorChances[x] = (temp[x]+tempZasad*numColors)/z;
+			colorChances[x] = (scoreAboveMin[x]+GetGameConstants.plainScoreAdd*numColors)/weightSum;
 			if (colorChances[x] > maxColorChance)
 				maxColorChance = colorChances[x];
 		}
@@ -297,9 +295,9 @@ public class LadderAndStatistics : MonoBehaviour {
 		float border = 0;
 		for (var x=0; x<numColors; x++)
 		{
-			if ((((temp[x]+tempZasad*numColors)/z)+border)>rand)
+			if ((((scoreAboveMin[x]+GetGameConstants.plainScoreAdd*numColors)/weightSum)+border)>rand)
 				return x;
-			border += (temp[x]+tempZasad*numColors)/z;
+			border += (scoreAboveMin[x]+GetGameConstants.plainScoreAdd*numColors)/weightSum;
 		}
 		// Reached only if rounding keeps the cumulative sum at or below the random value.
 		return 0;
