@@ -36,21 +36,17 @@ public class ScoreFloatingText : MonoBehaviour
         var shadow = this.shadowObject as GameObject;
         if ((shadow))
         {
-            Vector3 dBlock = this.transform.position;
-            shadow.transform.position = dBlock;
-            var sAlpha = this.guiText.material.color.a;
+            shadow.transform.position = this.transform.position;
             var shadowColor = shadow.guiText.material.color;
-            shadowColor.a = sAlpha;
+            shadowColor.a = this.guiText.material.color.a;
             shadow.guiText.material.color = shadowColor;
             // The shadow is placed again every frame with a 1-pixel right and 2-pixel down offset.
             // Positions are in viewport units, so pixels are divided by the screen size.
-            var sss = (float) (shadow.transform.position.x + (1f / Screen.width));
             var shadowPosition = shadow.transform.position;
-            shadowPosition.x = sss;
+            shadowPosition.x += 1f / Screen.width;
             shadow.transform.position = shadowPosition;
-            var ssss = (float) (shadow.transform.position.y - (2f / Screen.height));
             shadowPosition = shadow.transform.position;
-            shadowPosition.y = ssss;
+            shadowPosition.y -= 2f / Screen.height;
             shadow.transform.position = shadowPosition;
         }
         
@@ -112,7 +108,7 @@ public class ScoreFloatingText : MonoBehaviour
         
         if (!(values[1] is string))
         {
-            this.guiText.text = string.Empty + ((IFormattable) values[1]).ToString("f0", null);
+            this.guiText.text = ((IFormattable) values[1]).ToString("f0", null);
             this.guiText.fontSize = fontSizeFor(values[1]);
         }
         else
@@ -129,16 +125,14 @@ public class ScoreFloatingText : MonoBehaviour
         
         // The head's pixel position divided by the screen size gives viewport coordinates, which
         // is the space the GUIText transform uses.
-        var spmse = GameObject.Find("TheCamera").camera.WorldToScreenPoint(((Component) SnakeHead.MyEyes).transform.position).x /
-                    Screen.width;
         var position = this.gameObject.transform.position;
-        position.x = spmse;
+        position.x = GameObject.Find("TheCamera").camera.WorldToScreenPoint(((Component) SnakeHead.MyEyes).transform.position).x /
+                     Screen.width;
         this.gameObject.transform.position = position;
         
-        var spmse2 = GameObject.Find("TheCamera").camera.WorldToScreenPoint(((Component) SnakeHead.MyEyes).transform.position).y /
-                     Screen.height;
         position = this.gameObject.transform.position;
-        position.y = spmse2;
+        position.y = GameObject.Find("TheCamera").camera.WorldToScreenPoint(((Component) SnakeHead.MyEyes).transform.position).y /
+                     Screen.height;
         this.gameObject.transform.position = position;
         
         this.timeToGo = (int) Time.time;
@@ -153,19 +147,15 @@ public class ScoreFloatingText : MonoBehaviour
         }
         else
         {
-            var shadowFontSize = 45;
-            shadow.guiText.fontSize = shadowFontSize;
+            shadow.guiText.fontSize = 45;
         }
-        var y = this.transform.position;
-        shadow.transform.position = y;
+        shadow.transform.position = this.transform.position;
         shadow.guiText.material.color = Color.black;
-        var dg = (float) (shadow.transform.position.x + (1f / Screen.width));
         var shadowPosition = shadow.transform.position;
-        shadowPosition.x = dg;
+        shadowPosition.x += 1f / Screen.width;
         shadow.transform.position = shadowPosition;
-        var dh = (float) (shadow.transform.position.y - (2f / Screen.height));
         shadowPosition = shadow.transform.position;
-        shadowPosition.y = dh;
+        shadowPosition.y -= 2f / Screen.height;
         shadow.transform.position = shadowPosition;
         this.go = 1;
     }

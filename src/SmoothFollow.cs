@@ -11,7 +11,7 @@ public class SmoothFollow : MonoBehaviour
     public SmoothFollow()
     {
         // Degrees to radians: 50 gives about 0.873.
-        this.camAngle = (float) ((Mathf.PI * this.angleRad) / 180);
+        this.camAngle = Mathf.PI * this.angleRad / 180;
         // Turn rate is the inverse of the time per move, so the camera turns at the speed the
         // snake moves.
         this.speedCoef  = 2.0f / (LadderAndStatistics.timePerMovementIngame * LadderAndStatistics.timePerMovementMultiplier);
@@ -29,9 +29,8 @@ public class SmoothFollow : MonoBehaviour
         var direction = (Vector3) vectorDirection;
         // The offset lies behind the direction and tilted up by camAngle, with length
         // distanceWanted. At 50°, that is about 4.5 back and 5.36 up.
-        var aaa = (((-1f * direction) * Mathf.Cos(this.camAngle)) + (new Vector3(0, 1, 0) * Mathf.Sin(this.camAngle)));
-        var aaab = aaa * distanceWanted;
-        return aaab;
+        var offset = (((-1f * direction) * Mathf.Cos(this.camAngle)) + (new Vector3(0, 1, 0) * Mathf.Sin(this.camAngle)));
+        return offset * distanceWanted;
     }
     
     
@@ -41,17 +40,17 @@ public class SmoothFollow : MonoBehaviour
         var targetTransform = (Transform) target;
         // The direction is flattened to the horizontal plane before normalizing, so camera height
         // does not tilt it.
-        var f =
-            new Vector3((float) (targetTransform.position.x - this.transform.position.x), 0, (float) (targetTransform.position.z - this.transform.position.z));
-        f.Normalize();
-        return f;
+        var direction =
+            new Vector3(targetTransform.position.x - this.transform.position.x, 0, targetTransform.position.z - this.transform.position.z);
+        direction.Normalize();
+        return direction;
     }
     
 
     public virtual void LateUpdate()
     {
 
-        this.camAngle = (float) ((Mathf.PI * this.angleRad) / 180);
+        this.camAngle = Mathf.PI * this.angleRad / 180;
         target = SnakeHead.MyEyes;
         // Returns early when the head object is missing or destroyed, since Unity's overloaded
         // bool check treats destroyed objects as false.
@@ -71,7 +70,7 @@ public class SmoothFollow : MonoBehaviour
         direction.Normalize();
         Vector3 cameraPosition =
             (targetTransform.position + (Vector3) getPointOnCircle(direction));
-        if ((!(this.targetPosition == targetTransform.position)))
+        if (this.targetPosition != targetTransform.position)
         {
             this.targetPosition = targetTransform.position;
         }
