@@ -1,11 +1,6 @@
 ///Camera events.
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
-using Object = UnityEngine.Object;
 using Array = UnityScript.Lang.Array;
 using UnityEngine;
 
@@ -57,7 +52,7 @@ public class CameraEvents : MonoBehaviour
     {
         for (int i = 0; i < 10; i++)
         {
-            if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("SmoothFollow"), "enabled"), false))
+            if (!((Behaviour)GetComponent("SmoothFollow")).enabled)
             {
                 Vector3 position = transform.position;
                 // The x target leads the snake: it is -(y/36) times the movement x. At height 36
@@ -78,7 +73,7 @@ public class CameraEvents : MonoBehaviour
                 // The floor sits 2 below the height target (14 in that example). Falling under it
                 // snaps the camera to x = z = 0 at that height.
                 int minHeight = 2 + Mathf.Max(FieldScript.xSize, FieldScript.zSize);
-                if (!((transform.position.y) >= minHeight))
+                if (transform.position.y < minHeight)
                 {
                     transform.position = new Vector3(0, minHeight, 0);
                 }
@@ -98,7 +93,7 @@ public class CameraEvents : MonoBehaviour
         }
     }
 
-    public new void Start()
+    public void Start()
     {
         savedPos = transform.position;
         timeCurr = Time.time;
@@ -138,8 +133,8 @@ public class CameraEvents : MonoBehaviour
         // numColors must not exceed the six cubes made in Start.
         for (int index = 0; index < LadderAndStatistics.numColors; index++)
         {
-            float chance = 1.0f * LadderAndStatistics.colorChances[index];
-            float maxChance = 1.0f * LadderAndStatistics.maxColorChance;
+            float chance = LadderAndStatistics.colorChances[index];
+            float maxChance = LadderAndStatistics.maxColorChance;
             float brightness;
             if (maxChance == 0)
             {
@@ -149,9 +144,9 @@ public class CameraEvents : MonoBehaviour
             {
                 // Brightness scales with the color's chance relative to the highest chance. Chance
                 // 3 of max 6 gives 0.2. When the max is 0, every cube shows at full 0.4.
-                brightness = (0.4f * chance / (1.0f * maxChance));
+                brightness = 0.4f * chance / maxChance;
             }
-            if (!((brightness) <= 0.4f))
+            if (brightness > 0.4f)
             {
                 brightness = 0.4f;
             }
@@ -167,12 +162,12 @@ public class CameraEvents : MonoBehaviour
         // At 1024 pixels wide the bar is 1.6 units.
         float barWidth = 0.05f * Screen.width / 32;
         float fillRatio;
-        if ((LadderAndStatistics.levelNumber) <= GetGameConstants.maxLevel)
+        if (LadderAndStatistics.levelNumber <= GetGameConstants.maxLevel)
         {
             // Share of the current level's experience already earned. levelNumber is 1-based. Past
             // maxLevel the bar is full.
-            fillRatio = 1.0f * (LadderAndStatistics.score - GetGameConstants.levelsExperienceSum(LadderAndStatistics.levelNumber - 1)) / GetGameConstants.levelsExperience[LadderAndStatistics.levelNumber - 1];
-            if (!((fillRatio) <= 1))
+            fillRatio = (LadderAndStatistics.score - GetGameConstants.levelsExperienceSum(LadderAndStatistics.levelNumber - 1)) / GetGameConstants.levelsExperience[LadderAndStatistics.levelNumber - 1];
+            if (fillRatio > 1)
             {
                 fillRatio = 1;
             }
@@ -202,18 +197,13 @@ public class CameraEvents : MonoBehaviour
         barBack.localScale = barBackScale;
     }
 
-    public new void LateUpdate()
+    public void LateUpdate()
     {
         make3Dinterface();
-        object eyes = SnakeHead.MyEyes;
         // A new follow coroutine starts every frame while play continues under standard control.
-        if ((FieldScript.gameOverFlag != 1) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GameObject.Find("ThePlayer").GetComponent("SnakeHead"), "standardControl"), true))
+        if ((FieldScript.gameOverFlag != 1) && GameObject.Find("ThePlayer").GetComponent<SnakeHead>().standardControl)
         {
             StartCoroutine_Auto(follow());
         }
-    }
-
-    public void Main()
-    {
     }
 }

@@ -1,8 +1,5 @@
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class HelpText : MonoBehaviour
@@ -35,7 +32,6 @@ public class HelpText : MonoBehaviour
     /// </summary>
     public virtual void showTipRotation()
     {
-        var dq = true;
         guiText.fontSize = 30;
         float newAlpha;
         if (!(Time.time % (theTime * 2) >= theTime))
@@ -54,7 +50,7 @@ public class HelpText : MonoBehaviour
         }
 
         // GameOver sets gameOverFlag to 1 when the game has ended.
-        if (FieldScript.gamePaused == dq)
+        if (FieldScript.gamePaused)
         {
             if (FieldScript.gameOverFlag == 1)
             {
@@ -65,7 +61,7 @@ public class HelpText : MonoBehaviour
                 guiText.text = "Press space to continue";
             }
         }
-        else if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(ThePlayer.GetComponent("SnakeHead"), "standardControl")))
+        else if (ThePlayer.GetComponent<SnakeHead>().standardControl)
         {
             guiText.text = "Ctrl for Turbo mode!";
         }
@@ -78,9 +74,5 @@ public class HelpText : MonoBehaviour
     public virtual void Update()
     {
         showTipRotation();
-    }
-
-    public virtual void Main()
-    {
     }
 }
