@@ -1,8 +1,5 @@
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class GameOver : MonoBehaviour
@@ -78,25 +75,18 @@ public class GameOver : MonoBehaviour
         // The shadow is cloned after the text and colour are set, so it copies them and only needs
         // recolouring and shifting.
         shadowObject = UnityEngine.Object.Instantiate(gameObject);
-        Color color = Color.black;
-        var shadowGuiText = UnityRuntimeServices.GetProperty(shadowObject, "guiText");
-        var shadowMaterial = UnityRuntimeServices.GetProperty(shadowGuiText, "material");
-        RuntimeServices.SetProperty(shadowMaterial, "color", color);
-        UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(shadowGuiText, "material", shadowMaterial), new UnityRuntimeServices.MemberValueTypeChange(shadowObject, "guiText", shadowGuiText) });
+        GameObject shadow = (GameObject)shadowObject;
+        shadow.guiText.material.color = Color.black;
         // Shifts the shadow one pixel right in viewport units, e.g. 1/800 on an 800-pixel screen.
-        var shadowX = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(shadowObject, "transform"), "position"), "x"), 1f / UnityEngine.Screen.width);
-        var shadowTransform = UnityRuntimeServices.GetProperty(shadowObject, "transform");
-        var shadowPosition = UnityRuntimeServices.GetProperty(shadowTransform, "position");
-        RuntimeServices.SetProperty(shadowPosition, "x", shadowX);
+        Vector3 shadowPosition = shadow.transform.position;
+        shadowPosition.x += 1f / UnityEngine.Screen.width;
         // Position is a Vector3 struct, so the changed copy must be written back to the transform
         // or the offset is lost.
-        UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(shadowTransform, "position", shadowPosition), new UnityRuntimeServices.MemberValueTypeChange(shadowObject, "transform", shadowTransform) });
+        shadow.transform.position = shadowPosition;
         // Shifts the shadow two pixels down.
-        var shadowY = RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(shadowObject, "transform"), "position"), "y"), 2f / UnityEngine.Screen.height);
-        var shadowTransformY = UnityRuntimeServices.GetProperty(shadowObject, "transform");
-        var shadowPositionY = UnityRuntimeServices.GetProperty(shadowTransformY, "position");
-        RuntimeServices.SetProperty(shadowPositionY, "y", shadowY);
-        UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(shadowTransformY, "position", shadowPositionY), new UnityRuntimeServices.MemberValueTypeChange(shadowObject, "transform", shadowTransformY) });
+        shadowPosition = shadow.transform.position;
+        shadowPosition.y -= 2f / UnityEngine.Screen.height;
+        shadow.transform.position = shadowPosition;
         // show statistics
         float sum = 0;
         // Total cubes collected over all active colours. A zero skips the average bonus and so
@@ -112,64 +102,59 @@ public class GameOver : MonoBehaviour
         if (LadderAndStatistics.countLongestExplosion[1] > 0)
         {
             @event = UnityEngine.Object.Instantiate(TextEventPrefab);
-            UnityRuntimeServices.Invoke(@event, "SendMessage", new object[] { "SetTextEvent", new object[] { String.Concat("Largest single explosion: +", LadderAndStatistics.countLongestExplosion[1], " x 1000"), GetGameConstants.ColorList[LadderAndStatistics.countLongestExplosion[0]], countEvents } }, typeof(MonoBehaviour));
+            ((Transform)@event).SendMessage("SetTextEvent", new object[] { "Largest single explosion: +" + LadderAndStatistics.countLongestExplosion[1] + " x 1000", GetGameConstants.ColorList[LadderAndStatistics.countLongestExplosion[0]], countEvents });
             countEvents++;
         }
-        ;
         if (sum > 0)
         {
             String textAdd = String.Empty;
             if (LadderAndStatistics.neverTurnedOnTurbo)
             {
                 @event = UnityEngine.Object.Instantiate(TextEventPrefab);
-                UnityRuntimeServices.Invoke(@event, "SendMessage", new object[] { "SetTextEvent", new object[] { "Never turned on turbo mode!", Color.white, countEvents } }, typeof(MonoBehaviour));
+                ((Transform)@event).SendMessage("SetTextEvent", new object[] { "Never turned on turbo mode!", Color.white, countEvents });
                 countEvents++;
                 // Average per cube, e.g. score 1200 over 40 cubes gives "+30.0 x 400". The factor
                 // is 400 without turbo, else 200.
-                textAdd = String.Concat("+", (1.0f * LadderAndStatistics.score / (1.0f * sum)).ToString("f1"), " x 400");
+                textAdd = "+" + (LadderAndStatistics.score / sum).ToString("f1") + " x 400";
             }
             else
             {
-                textAdd = String.Concat("+", (1.0f * LadderAndStatistics.score / (1.0f * sum)).ToString("f1"), " x 200");
+                textAdd = "+" + (LadderAndStatistics.score / sum).ToString("f1") + " x 200";
             }
             @event = UnityEngine.Object.Instantiate(TextEventPrefab);
-            UnityRuntimeServices.Invoke(@event, "SendMessage", new object[] { "SetTextEvent", new object[] { String.Concat("Average cube score: ", textAdd), Color.white, countEvents } }, typeof(MonoBehaviour));
+            ((Transform)@event).SendMessage("SetTextEvent", new object[] { "Average cube score: " + textAdd, Color.white, countEvents });
             countEvents++;
         }
-        ;
         if (LadderAndStatistics.countCollisions > 0)
         {
             @event = UnityEngine.Object.Instantiate(TextEventPrefab);
-            UnityRuntimeServices.Invoke(@event, "SendMessage", new object[] { "SetTextEvent", new object[] { String.Concat("Collisions: -", LadderAndStatistics.countCollisions, " x 100"), Color.white, countEvents } }, typeof(MonoBehaviour));
+            ((Transform)@event).SendMessage("SetTextEvent", new object[] { "Collisions: -" + LadderAndStatistics.countCollisions + " x 100", Color.white, countEvents });
             countEvents++;
         }
-        ;
         // showing total
-        var result = 0.0f;
         // Must match the texts above, e.g. 1200 + 3*1000 - 2*100 + 30*400 = 16000. Many collisions
         // can make it negative.
-        result = LadderAndStatistics.score + LadderAndStatistics.countLongestExplosion[1] * 1000 - LadderAndStatistics.countCollisions * 100;
+        float result = LadderAndStatistics.score + LadderAndStatistics.countLongestExplosion[1] * 1000 - LadderAndStatistics.countCollisions * 100;
         if (sum > 0)
         {
             if (LadderAndStatistics.neverTurnedOnTurbo)
             {
-                result += (1.0f * LadderAndStatistics.score / (1.0f * sum)) * 400;
+                result += (LadderAndStatistics.score / sum) * 400;
             }
             else
             {
-                result += (1.0f * LadderAndStatistics.score / (1.0f * sum)) * 200;
+                result += (LadderAndStatistics.score / sum) * 200;
             }
         }
-        ;
         @event = UnityEngine.Object.Instantiate(TextEventPrefab);
-        UnityRuntimeServices.Invoke(@event, "SendMessage", new object[] { "SetTextEvent", new object[] { String.Concat("Overall score: ", result.ToString("f0"), String.Empty), GetGameConstants.ColorSnakeEyes, countEvents } }, typeof(MonoBehaviour));
+        ((Transform)@event).SendMessage("SetTextEvent", new object[] { "Overall score: " + result.ToString("f0"), GetGameConstants.ColorSnakeEyes, countEvents });
         countEvents++;
         // Sent as a whole number so the script call holds no decimal separator.
         Application.ExternalEval("kongregate.stats.submit('Score'," + result.ToString("f0") + ");");
         // just some extra text
         @event = UnityEngine.Object.Instantiate(TextEventPrefab);
         // Fixed index 6 rather than countEvents.
-        UnityRuntimeServices.Invoke(@event, "SendMessage", new object[] { "SetTextEvent", new object[] { "Try more at puzzlegame.example", GetGameConstants.ColorSnakeEyes, 6f } }, typeof(MonoBehaviour));
+        ((Transform)@event).SendMessage("SetTextEvent", new object[] { "Try more at puzzlegame.example", GetGameConstants.ColorSnakeEyes, 6f });
     }
 
     public virtual void Update()
@@ -179,9 +164,5 @@ public class GameOver : MonoBehaviour
             // Space restarts from this screen.
             FieldScript.restartGame(gameObject);
         }
-    }
-
-    public virtual void Main()
-    {
     }
 }
