@@ -1,22 +1,15 @@
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class GetGameConstants : MonoBehaviour
 {
-    public GetGameConstants()
-    {
-    }
-
     public static string version = "0.7.4";
 
     /// <summary>
     /// Gives "Snakematch simple with levels v.0.7.4" for the current version.
     /// </summary>
-    public static string category = RuntimeServices.op_Addition("Snakematch simple with levels v.", version);
+    public static string category = "Snakematch simple with levels v." + version;
 
     public static float baseSpeed = 0.5f;
 
@@ -213,16 +206,16 @@ public class GetGameConstants : MonoBehaviour
 
     /// <summary>
     /// Experience gathered before the given level, e.g. level 3 gives 50 + 200 + 400 = 650. Level 0
-    /// and any level outside 0..maxLevel give 0. The level is compared dynamically, so it must be
+    /// and any level outside 0..maxLevel give 0. The level is converted to a number, so it must be
     /// numeric.
     /// </summary>
     public static float levelsExperienceSum(object level)
     {
         float result;
-        if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", level, 0)) && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", level, maxLevel)))
+        if (Convert.ToSingle(level) >= 0 && Convert.ToSingle(level) <= maxLevel)
         {
             float value = 0;
-            for (int i = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", i, RuntimeServices.InvokeBinaryOperator("op_Subtraction", level, 1))); i++)
+            for (int i = 0; i <= Convert.ToSingle(level) - 1; i++)
             {
                 value += levelsExperience[i];
             }
@@ -235,9 +228,5 @@ public class GetGameConstants : MonoBehaviour
         }
 
         return result;
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -39,11 +37,8 @@ public class KongregateJSTest : MonoBehaviour
         if (!isKongregate)
         {
             Debug.Log("KongregateJSTest runit OK!");
-            Application.ExternalEval(RuntimeServices.op_Addition("if(typeof(kongregateUnitySupport) != 'undefined'){", " kongregateUnitySupport.initAPI('TextFPS', 'OnKongregateAPILoaded');}; "));
+            Application.ExternalEval("if(typeof(kongregateUnitySupport) != 'undefined'){" + " kongregateUnitySupport.initAPI('TextFPS', 'OnKongregateAPILoaded');}; ");
         }
-
-        ;
-        return;
     }
 
     /// <summary>
@@ -53,10 +48,10 @@ public class KongregateJSTest : MonoBehaviour
     public virtual void OnKongregateAPILoaded(object userInfoString)
     {
         isKongregate = true;
-        object userInfoParams = UnityRuntimeServices.Invoke(userInfoString, "Split", new object[] { "|"[0] }, typeof(MonoBehaviour));
-        userId = RuntimeServices.UnboxInt32(UnityRuntimeServices.Invoke(typeof(UnityBuiltins), "parseInt", new object[] { RuntimeServices.GetSlice(userInfoParams, String.Empty, new object[] { 0 }) }, typeof(MonoBehaviour)));
-        username = (String)RuntimeServices.Coerce(RuntimeServices.GetSlice(userInfoParams, String.Empty, new object[] { 1 }), typeof(String));
-        gameAuthToken = (String)RuntimeServices.Coerce(RuntimeServices.GetSlice(userInfoParams, String.Empty, new object[] { 2 }), typeof(String));
+        String[] userInfoParams = ((String)userInfoString).Split('|');
+        userId = UnityBuiltins.parseInt(userInfoParams[0]);
+        username = userInfoParams[1];
+        gameAuthToken = userInfoParams[2];
     }
 
     public virtual void OnGUI()
@@ -66,13 +61,13 @@ public class KongregateJSTest : MonoBehaviour
         {
             // 200x300 panel anchored to the bottom-right corner.
             GUILayout.BeginArea(new Rect(Screen.width - 200, Screen.height - 300, 200, 300));
-            GUILayout.Label(RuntimeServices.op_Addition("Version: ", GetGameConstants.version));
-            GUILayout.Label(RuntimeServices.op_Addition("Connected?: ", isKongregate));
-            GUILayout.Label(RuntimeServices.op_Addition("Username: ", username));
-            GUILayout.Label(RuntimeServices.op_Addition("UserId: ", userId));
+            GUILayout.Label("Version: " + GetGameConstants.version);
+            GUILayout.Label("Connected?: " + isKongregate);
+            GUILayout.Label("Username: " + username);
+            GUILayout.Label("UserId: " + userId);
             GUILayout.BeginHorizontal();
             GUILayout.Label(LadderAndStatistics.score.ToString("f0"));
-            if (GUILayout.Button(RuntimeServices.op_Addition("Submit", stat)))
+            if (GUILayout.Button("Submit" + stat))
             {
                 // Submits the raw score, not the overall total GameOver computes.
                 Application.ExternalCall("kongregate.stats.submit", stat, LadderAndStatistics.score.ToString("f0"));
@@ -81,8 +76,6 @@ public class KongregateJSTest : MonoBehaviour
             GUILayout.EndHorizontal();
             GUILayout.EndArea();
         }
-
-        ;
     }
 
     public virtual void Update()
@@ -91,11 +84,5 @@ public class KongregateJSTest : MonoBehaviour
         {
             show = !show;
         }
-
-        ;
-    }
-
-    public virtual void Main()
-    {
     }
 }
