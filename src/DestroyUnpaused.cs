@@ -1,7 +1,4 @@
 using System;
-using UnityScript.Lang;
-using Object = UnityEngine.Object;
-using Array = UnityScript.Lang.Array;
 using UnityEngine;
 
 [Serializable]
@@ -14,9 +11,5 @@ public class DestroyUnpaused : MonoBehaviour
         {
             Destroy(gameObject);
         }
-    }
-
-    public void Main()
-    {
     }
 }

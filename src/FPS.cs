@@ -1,7 +1,4 @@
 using System;
-using UnityScript.Lang;
-using Object = UnityEngine.Object;
-using Array = UnityScript.Lang.Array;
 using UnityEngine;
 
 [Serializable]
@@ -19,10 +16,10 @@ public class FPS : MonoBehaviour
        updateInterval = 0.5f;
     }
 
-    public new void Start()
+    public void Start()
     {
         // Disabling here keeps Update from ever touching a missing GUIText.
-        if (!(bool)guiText)
+        if (!guiText)
         {
             print("FramesPerSecond needs a GUIText component!");
             enabled = false;
@@ -43,17 +40,13 @@ public class FPS : MonoBehaviour
         {
             guiText.enabled = !guiText.enabled;
         }
-        if (!(timeleft > 0))
+        if (timeleft <= 0)
         {
             // Shown with two decimals, then the interval's totals are reset.
-            guiText.text = string.Empty + (accum / frames).ToString("f2");
+            guiText.text = (accum / frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0.0f;
             frames = 0;
         }
     }
-
-    public void Main()
-    {
-    } 
 }
