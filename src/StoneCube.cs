@@ -63,10 +63,10 @@ public class StoneCube : MonoBehaviour
 		// Expects the explosion prefab's colorAnimation to have at least four entries; slots 1 and
 		// 3 are turned black.
 		Transform explosionObject = (Transform)Object.Instantiate (explosion, transform.position, transform.rotation);
-		Color[] colorThing = explosionObject.GetComponent<ParticleAnimator> ().colorAnimation;
-		colorThing[1] = Color.black;
-		colorThing[3] = Color.black;
-		explosionObject.GetComponent<ParticleAnimator> ().colorAnimation = colorThing;
+		Color[] colorAnimation = explosionObject.GetComponent<ParticleAnimator> ().colorAnimation;
+		colorAnimation[1] = Color.black;
+		colorAnimation[3] = Color.black;
+		explosionObject.GetComponent<ParticleAnimator> ().colorAnimation = colorAnimation;
 		
 		// Free the cell and count it before Destroy, which only takes effect at the end of the
 		// frame.
